@@ -1,13 +1,14 @@
 using System;
 using System.Windows.Forms;
 using iTunesLib;
+using LyricSnapper.Properties;
 
 namespace LyricSnapper
 {
     /// <summary>
     /// Layer to connection to the running iTunes Application
     /// </summary>
-    internal class iTunesManager : IDisposable
+    internal class iTunesManager : MediaPlayerManager, IDisposable
     {
         private iTunesAppClass _iTunesApp;
         
@@ -42,6 +43,28 @@ namespace LyricSnapper
         {
             // Becomes false after Dispose, since Dispose clears the application reference.
             get { return iTunesApp != null; }
+        }
+
+        /// <summary>
+        /// Connects to iTunes and forwards its events; stays unconnected on an unsupported version.
+        /// </summary>
+        public override void Connect()
+        {
+            _iTunesApp = new iTunesAppClass();
+            if (!CheckVersion())
+            {
+                _iTunesApp = null;
+                MessageBox.Show(Resources.iTunesWrongVersion);
+                return;
+            }
+            _playerPlayEvent = new _IiTunesEvents_OnPlayerPlayEventEventHandler(_iTunesApp_OnPlayerPlayEvent);
+            _aboutToPromptToQuit = new _IiTunesEvents_OnAboutToPromptUserToQuitEventEventHandler(_iTunesApp_OnAboutToPromptUserToQuitEvent);
+            _playerStopEvent = new _IiTunesEvents_OnPlayerStopEventEventHandler(_iTunesApp_OnPlayerStopEvent);
+            _trackChangedEvent = new _IiTunesEvents_OnPlayerPlayingTrackChangedEventEventHandler(_iTunesApp_OnPlayerPlayingTrackChangedEvent);
+            iTunesApp.OnPlayerPlayEvent += _playerPlayEvent;
+            iTunesApp.OnAboutToPromptUserToQuitEvent += _aboutToPromptToQuit;
+            iTunesApp.OnPlayerStopEvent += _playerStopEvent;
+            iTunesApp.OnPlayerPlayingTrackChangedEvent += _trackChangedEvent;
         }
 
         /// <summary>
