@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -343,9 +344,10 @@ namespace LyricSnapper
 
         private void _lbPlaylists_SelectedValueChanged(object sender, EventArgs e)
         {
-            // The song list is rebuilt from every selected playlist, so a track in two selected
-            // playlists is listed twice.
+            // The song list is rebuilt from every selected playlist; a track in two selected
+            // playlists is listed once, known by its database id, as each look-up gives a new object.
             _lvSongs.Items.Clear();
+            List<int> listedTracks = new List<int>();
             foreach (Object selectedItem in _lbPlaylists.SelectedItems)
             {
                 PlaystListListBoxItem playlistListBoxItem = selectedItem as PlaystListListBoxItem;
@@ -353,6 +355,11 @@ namespace LyricSnapper
                 {
                     foreach (IITTrack track in playlistListBoxItem.Playlist.Tracks)
                     {
+                        if (listedTracks.Contains(track.TrackDatabaseID))
+                        {
+                            continue;
+                        }
+                        listedTracks.Add(track.TrackDatabaseID);
                         ListViewItem newItem = new ListViewItem(track.Artist);
                         // The track object is kept in Tag so the lyrics pane can read it back on
                         // selection.
@@ -371,15 +378,15 @@ namespace LyricSnapper
 
         private void UpdateSongLyrics()
         {
-            // This event also fires when the selection is cleared, and the lyrics box then keeps
-            // its last text.
+            // This event also fires when the selection is cleared, and the lyrics box is then
+            // emptied.
+            _txtSongLyrics.Text = "";
             if (_lvSongs.SelectedItems.Count <= 0)
             {
                 return;
             }
 
-            // Only file or CD tracks carry lyrics; for other track kinds the box keeps its
-            // previous text.
+            // Only file or CD tracks carry lyrics; for other track kinds the box stays empty.
             IITFileOrCDTrack currentTrack = _lvSongs.SelectedItems[0].Tag as IITFileOrCDTrack;
             if (currentTrack != null)
             {
