@@ -27,6 +27,7 @@ namespace LyricSnapper
         private ColumnHeader _songName;
         private TextBox _txtSongLyrics;
         private Label _lblSelectedSongLyrics;
+        private Button _btnUpdateLyrics;
 
         private iTunesManager _iTunesManager;
         #endregion
@@ -58,6 +59,7 @@ namespace LyricSnapper
             this._songName = new System.Windows.Forms.ColumnHeader();
             this._txtSongLyrics = new System.Windows.Forms.TextBox();
             this._lblSelectedSongLyrics = new System.Windows.Forms.Label();
+            this._btnUpdateLyrics = new System.Windows.Forms.Button();
             this._splitMain.Panel1.SuspendLayout();
             this._splitMain.SuspendLayout();
             this._splitContainer.Panel2.SuspendLayout();
@@ -80,6 +82,10 @@ namespace LyricSnapper
             // _splitMain.Panel1
             // 
             this._splitMain.Panel1.Controls.Add(this._splitContainer);
+            // 
+            // _splitMain.Panel2
+            // 
+            this._splitMain.Panel2.Controls.Add(this._btnUpdateLyrics);
             this._splitMain.Size = new System.Drawing.Size(645, 494);
             this._splitMain.SplitterDistance = 454;
             this._splitMain.TabIndex = 0;
@@ -215,6 +221,15 @@ namespace LyricSnapper
             this._lblSelectedSongLyrics.Size = new System.Drawing.Size(178, 13);
             this._lblSelectedSongLyrics.TabIndex = 0;
             this._lblSelectedSongLyrics.Text = "Selected Song\'s Lyrics (from iTunes)";
+            // 
+            // _btnUpdateLyrics
+            // 
+            this._btnUpdateLyrics.Location = new System.Drawing.Point(6, 6);
+            this._btnUpdateLyrics.Name = "_btnUpdateLyrics";
+            this._btnUpdateLyrics.Size = new System.Drawing.Size(100, 23);
+            this._btnUpdateLyrics.TabIndex = 0;
+            this._btnUpdateLyrics.Text = "Update Lyrics";
+            this._btnUpdateLyrics.Click += new System.EventHandler(this._btnUpdateLyrics_Click);
             // 
             // BulkUpdate
             // 
@@ -373,6 +388,26 @@ namespace LyricSnapper
 
         private void _lvSongs_SelectedIndexChanged(object sender, EventArgs e)
         {
+            UpdateSongLyrics();
+        }
+
+        /// <summary>
+        /// Searches the web for the lyrics of each checked song and saves those found in iTunes.
+        /// </summary>
+        private void _btnUpdateLyrics_Click(object sender, EventArgs e)
+        {
+            foreach (ListViewItem item in _lvSongs.CheckedItems)
+            {
+                IITFileOrCDTrack track = item.Tag as IITFileOrCDTrack;
+                if (track != null)
+                {
+                    string lyrics = LyricSearch.FindLyrics(track.Artist, track.Name);
+                    if (lyrics != null)
+                    {
+                        track.Lyrics = lyrics;
+                    }
+                }
+            }
             UpdateSongLyrics();
         }
 
