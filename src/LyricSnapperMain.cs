@@ -331,13 +331,14 @@ namespace LyricSnapper
             }
             _txtArtist.Text = track.Artist;
             _txtSong.Text = track.Name;
-            if (!string.IsNullOrEmpty(track.Lyrics))
+            string lyrics = track.Lyrics;
+            if (!string.IsNullOrEmpty(lyrics))
             {
-                _txtLyrics.Text = track.Lyrics;
+                _txtLyrics.Text = lyrics;
                 _lblStatus.Text = Resources.UsingITunesTrackLyrics;
                 return;
             }
-            string lyrics = SearchLyrics(track.Artist, track.Name);
+            lyrics = SearchLyrics(track.Artist, track.Name);
             if (lyrics != null && _chkSaveWhilePlaying.Checked)
             {
                 track.Lyrics = lyrics;
