@@ -322,7 +322,7 @@ namespace LyricSnapper
         {
             foreach (IITPlaylist entry in playlists)
             {
-                _lbPlaylists.Items.Add(new PlaystListListBoxItem(entry));
+                _lbPlaylists.Items.Add(new PlaylistListBoxItem(entry));
             }
         }
 
@@ -330,7 +330,7 @@ namespace LyricSnapper
         /// Wraps a playlist so the ListBox can display its name while keeping the COM object for
         /// looking up tracks.
         /// </summary>
-        private class PlaystListListBoxItem
+        private class PlaylistListBoxItem
         {
             private IITPlaylist _playlist;
 
@@ -342,7 +342,7 @@ namespace LyricSnapper
                 }
             }
 
-            public PlaystListListBoxItem(IITPlaylist playlist)
+            public PlaylistListBoxItem(IITPlaylist playlist)
             {
                 _playlist = playlist;
             }
@@ -365,7 +365,7 @@ namespace LyricSnapper
             List<int> listedTracks = new List<int>();
             foreach (Object selectedItem in _lbPlaylists.SelectedItems)
             {
-                PlaystListListBoxItem playlistListBoxItem = selectedItem as PlaystListListBoxItem;
+                PlaylistListBoxItem playlistListBoxItem = selectedItem as PlaylistListBoxItem;
                 if (playlistListBoxItem != null)
                 {
                     foreach (IITTrack track in playlistListBoxItem.Playlist.Tracks)
