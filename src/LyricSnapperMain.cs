@@ -362,7 +362,7 @@ namespace LyricSnapper
                 return null;
             }
             _txtLyrics.Text = lyrics;
-            _lblStatus.Text = lyrics == null ? "No lyrics found for " + song : Resources.SongCopyrightDispclaimer;
+            _lblStatus.Text = lyrics == null ? "No lyrics found for " + song : Resources.SongCopyrightDisclaimer;
             return lyrics;
         }
 

@@ -38,7 +38,7 @@ namespace LyricSnapper.Tests
             Assert.Equal("The Quiet Harbours", Text(form, "_txtArtist"));
             Assert.Equal("Paper Lanterns", Text(form, "_txtSong"));
             Assert.Equal(LyricSearchTests.PaperLanterns.Replace("\n", Environment.NewLine), Text(form, "_txtLyrics"));
-            Assert.Equal(Resources.SongCopyrightDispclaimer, Text(form, "_lblStatus"));
+            Assert.Equal(Resources.SongCopyrightDisclaimer, Text(form, "_lblStatus"));
             Assert.True(((TextBox)form.Controls.Find("_txtSong", true)[0]).ReadOnly);
             form.Dispose();
             Assert.StartsWith("We hung paper lanterns", (string)XDocument.Load(library).Root.Element("track").Element("lyrics"));

@@ -120,9 +120,9 @@ namespace LyricSnapper.Properties {
         /// <summary>
         ///   Looks up a localized string similar to The author of this song may have exclusive copyright ownership of the lyrics shown..
         /// </summary>
-        internal static string SongCopyrightDispclaimer {
+        internal static string SongCopyrightDisclaimer {
             get {
-                return ResourceManager.GetString("SongCopyrightDispclaimer", resourceCulture);
+                return ResourceManager.GetString("SongCopyrightDisclaimer", resourceCulture);
             }
         }
 
