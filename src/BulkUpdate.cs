@@ -314,8 +314,7 @@ namespace LyricSnapper
 
         private void LoadPlaylists()
         {
-            IITPlaylistCollection allPlaylist = _iTunesManager.GetAllPlaylists();
-            AddPlaylists(allPlaylist);
+            AddPlaylists(_iTunesManager.GetAllPlaylists());
         }
 
         private void AddPlaylists(IITPlaylistCollection playlists)
